@@ -120,7 +120,7 @@ public class ScoreBoard
 		
 		if (score == 10)
 		{
-			if (round < 9)
+			if (round < 9 && !isSpare)
 			{
 				ball++;
 				count = round * 2 + ball;
