@@ -131,7 +131,12 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i], b = colliders[j];
                     Rigidbody ra = a.rigidbody, rb = b.rigidbody;
-                    if (!(Dynamic(ra) || Dynamic(rb)) || !a.Overlaps(b) || !now.Add((a, b)) || touching.Contains((a, b)))
+                    if (!(Dynamic(ra) || Dynamic(rb)) || !a.Overlaps(b))
+                    {
+                        continue;
+                    }
+                    now.Add((a, b));
+                    if (touching.Contains((a, b)))
                     {
                         continue;
                     }
