@@ -70,7 +70,7 @@ public class BowlingPlayer
                 ballScores[currentFrame].isStrike = true;
                 ballScores[currentFrame].bonusBalls = 2;
             }
-            else
+            else if (!ballScores[currentFrame].isStrike)
             {
                 ballScores[currentFrame].isSpare = true;
                 ballScores[currentFrame].bonusBalls = 1;

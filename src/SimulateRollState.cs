@@ -51,7 +51,7 @@ public class SimulateRollState : FSMState<BowlingGame>
                 game.ball.rigidbody.AddForce(-game.ball.rigidbody.velocity.z * 0.51f, 0, 0);
                 twisted = -1;
             }
-            else if (twisted >= 0)
+            else if (worldPos.x >= 0.5f && twisted >= 0)
             {
                 game.ball.rigidbody.AddForce(game.ball.rigidbody.velocity.z * 0.51f, 0, 0);
                 twisted = 1;

@@ -118,6 +118,12 @@ public class JobTests
         Do("key Space 0.1", "drag 100 240 100 240 0.5");
 
         Assert.True(Ball.rigidbody.velocity.x < -0.5f);
+
+        Practice();
+        Do("key Space 0.1", "drag 700 240 700 240 0.3");
+        float hooked = Ball.rigidbody.velocity.x;
+        Do("drag 100 240 100 240 0.3");
+        Assert.True(Ball.rigidbody.velocity.x <= hooked);
     }
 
     [Fact]
