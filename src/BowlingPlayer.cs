@@ -97,7 +97,7 @@ public class BowlingPlayer
 
         scoreBoard.SetScore(GetScore(-1));
 
-        bool ballScore = false;
+        bool showScoreboard = false;
 
         if (ballScores[currentFrame].isSpare)
         {
@@ -109,7 +109,7 @@ public class BowlingPlayer
         }
         else
         {
-            ballScore = true;
+            showScoreboard = true;
         }
 
         currentBall++;
@@ -147,7 +147,7 @@ public class BowlingPlayer
 
         scoreBoard.SetNextPlayer(isOver);
 
-        if (ballScore)
+        if (showScoreboard)
         {
             game.m_gui.ShowScoreboard();
         }

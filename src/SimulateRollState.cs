@@ -43,15 +43,15 @@ public class SimulateRollState : FSMState<BowlingGame>
 
         if (InputMap.selectorDown)
         {
-            Vector3 worldPos = game.cam.ScreenToViewportPoint(InputMap.selectorPos);
+            Vector3 viewportPos = game.cam.ScreenToViewportPoint(InputMap.selectorPos);
 
-            if (worldPos.x < 0.5f && twisted <= 0)
+            if (viewportPos.x < 0.5f && twisted <= 0)
             {
                 //the torque may change with the change of terminal velocity
                 game.ball.rigidbody.AddForce(-game.ball.rigidbody.velocity.z * 0.51f, 0, 0);
                 twisted = -1;
             }
-            else if (worldPos.x >= 0.5f && twisted >= 0)
+            else if (viewportPos.x >= 0.5f && twisted >= 0)
             {
                 game.ball.rigidbody.AddForce(game.ball.rigidbody.velocity.z * 0.51f, 0, 0);
                 twisted = 1;
@@ -73,17 +73,17 @@ public class SimulateRollState : FSMState<BowlingGame>
         if (game.ball.rigidbody.velocity.magnitude < 0.1f ||
                     game.ball.rigidbody.velocity.z < 0)
         {
-            int slpeepPinCount = 0;
+            int sleepingPinCount = 0;
 
             for (int i = 0; i < game.pins.Count; i++)
             {
                 if (game.pins[i].GetComponent<pin>().IsSleep())
                 {
-                    slpeepPinCount++;
+                    sleepingPinCount++;
                 }
             }
 
-            if (slpeepPinCount == game.pins.Count)
+            if (sleepingPinCount == game.pins.Count)
             {
                 game.ChangeState(EndRollState.Instance);
             }

@@ -6,13 +6,13 @@ public class reflection : MonoBehaviour {
 	public float reflectionPos;
 	public float reflectionMinY;
 		
-	GameObject g;
+	GameObject reflectionCopy;
 
 	// Use this for initialization
 	void Start () 
 	{
-		g = (GameObject)GameObject.Instantiate(reflectionGameObject);
-		g.transform.parent = gameObject.transform;
+		reflectionCopy = (GameObject)GameObject.Instantiate(reflectionGameObject);
+		reflectionCopy.transform.parent = gameObject.transform;
 	}
 	
 	// Update is called once per frame
@@ -23,19 +23,19 @@ public class reflection : MonoBehaviour {
 			Vector3 pos = gameObject.transform.localPosition;
 			if(pos.y < reflectionMinY)
 			{
-				g.SetActive(false);
+				reflectionCopy.SetActive(false);
 			}
 			else
 			{
-				g.SetActive(true);
+				reflectionCopy.SetActive(true);
 			}
 		}
 				
-		g.transform.position = new Vector3(
+		reflectionCopy.transform.position = new Vector3(
 			gameObject.transform.localPosition.x,
 			reflectionPos - (gameObject.transform.localPosition.y - reflectionPos),
 			gameObject.transform.localPosition.z);
 		
-		g.transform.up = new Vector3(gameObject.transform.up.x, -gameObject.transform.up.y, gameObject.transform.up.z);
+		reflectionCopy.transform.up = new Vector3(gameObject.transform.up.x, -gameObject.transform.up.y, gameObject.transform.up.z);
 	}
 }

@@ -120,11 +120,11 @@ public class replayData : MonoBehaviour {
 						index = 0;
 					}
 				
-					int indexSubtract = index + 1;
+					int nextIndex = index + 1;
 					
-					if(indexSubtract > m_props[bowlingGame.replayBallIndex].Count - 1)
+					if(nextIndex > m_props[bowlingGame.replayBallIndex].Count - 1)
 					{
-						indexSubtract = m_props[bowlingGame.replayBallIndex].Count - 1;
+						nextIndex = m_props[bowlingGame.replayBallIndex].Count - 1;
 						
 						if(lastActive)
 						{
@@ -134,8 +134,8 @@ public class replayData : MonoBehaviour {
 
 					float t = (time / m_frequency) - (int)(time / m_frequency);
 					
-					rigidbody.position = Vector3.Lerp(m_props[bowlingGame.replayBallIndex][index].pos, m_props[bowlingGame.replayBallIndex][indexSubtract].pos, t);		
-					rigidbody.rotation = Quaternion.Slerp(m_props[bowlingGame.replayBallIndex][index].quat, m_props[bowlingGame.replayBallIndex][indexSubtract].quat, t);
+					rigidbody.position = Vector3.Lerp(m_props[bowlingGame.replayBallIndex][index].pos, m_props[bowlingGame.replayBallIndex][nextIndex].pos, t);		
+					rigidbody.rotation = Quaternion.Slerp(m_props[bowlingGame.replayBallIndex][index].quat, m_props[bowlingGame.replayBallIndex][nextIndex].quat, t);
 				}
 			}
 			else
