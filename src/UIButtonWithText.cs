@@ -39,7 +39,7 @@ public class UIButtonWithText : UIButton
             text = font.addTextInstance(label, 0f, 0f, 1f, -1, Color.white, UITextAlignMode.Center,
                 UITextVerticalAlignMode.Middle);
             text.parentUIObject = this;
-            IPositionablePositioningExtensions.positionCenter(text);
+            text.positionCenter();
         }
     }
 

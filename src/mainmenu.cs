@@ -60,7 +60,7 @@ public class mainmenu : MonoBehaviour
 		
 		if (PlayerPrefs.HasKey("soundEnable"))
 		{
-			soundEnable = PlayerPrefs.GetInt("soundEnable") == 0 ? false : true;
+			soundEnable = PlayerPrefs.GetInt("soundEnable") != 0;
 		}
 		
 		soundButton.selected = !soundEnable;

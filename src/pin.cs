@@ -14,9 +14,9 @@ public class pin : MonoBehaviour {
 	
 	void  Awake (){
 		if (row == 0 && column == 0)
-			zeroOrigPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+			zeroOrigPos = transform.localPosition;
 		
-		origQuat = new Quaternion (rigidbody.rotation.x, rigidbody.rotation.y, rigidbody.rotation.z, rigidbody.rotation.w);
+		origQuat = rigidbody.rotation;
 	}
 	
 	void Start (){
@@ -36,12 +36,12 @@ public class pin : MonoBehaviour {
 		rigidbody.rotation = origQuat;
 		
 		if(row == 0 && column == 0){
-			rigidbody.position = new Vector3(zeroOrigPos.x, zeroOrigPos.y, zeroOrigPos.z);
+			rigidbody.position = zeroOrigPos;
 		}else{
 			rigidbody.position = new Vector3(zeroOrigPos.x + column * 0.1524f, zeroOrigPos.y, zeroOrigPos.z + row * 0.263525f);
 		}
 		
-		origPos = new Vector3(rigidbody.position.x, rigidbody.position.y, rigidbody.position.z);
+		origPos = rigidbody.position;
 		
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.angularVelocity = Vector3.zero;
