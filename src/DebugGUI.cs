@@ -251,10 +251,6 @@ public class DebugGUI : MonoBehaviour
 
     void onTouchUp(UIButton button)
     {
-        // This local lookup hides the game field; the submit branch reaches the field through
-        // this.game.
-        BowlingGame game = GameObject.Find("Game").GetComponent<BowlingGame>();
-
         if (button == resetButton)
         {
             Application.LoadLevel(Application.loadedLevelName);
@@ -293,7 +289,7 @@ public class DebugGUI : MonoBehaviour
 
             // Skillz receives the first player's total as text under the key score.
             Dictionary<string, string> metadata = new Dictionary<string, string>();
-            metadata["score"] = this.game.players[0].GetScore(-1).ToString();
+            metadata["score"] = game.players[0].GetScore(-1).ToString();
             Skillz.ReportFinalScore(metadata);
         }
         else if (button == helpButton)
